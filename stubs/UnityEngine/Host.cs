@@ -42,8 +42,8 @@ namespace UnityEngine {
     }
 
     /// <summary>
-    /// One frame of 0.02 s x timeScale: Awake and Start for new scripts, FixedUpdate
-    /// (unless time is stopped), Update, coroutines, OnGUI, removals, a pending level load.
+    /// One frame of 0.02 s x timeScale: Awake and Start for new scripts, FixedUpdate and a physics
+    /// step (unless time is stopped), Update, coroutines, OnGUI, removals, a pending level load.
     /// </summary>
     public static void Frame() {
       Time.deltaTime = 0.02f * Time.timeScale;
@@ -62,6 +62,7 @@ namespace UnityEngine {
       }
       if (Time.timeScale > 0f) {
         Each("FixedUpdate");
+        Physics2D.Step(Time.deltaTime);
       }
       Each("Update");
       foreach (Routine routine in routines.ToList()) {
@@ -92,6 +93,7 @@ namespace UnityEngine {
       }
       routines.Clear();
       doomed.Clear();
+      Physics2D.touching.Clear();
       pending_level = null;
       Application.loadedLevelName = name;
       scenes[name]();
