@@ -107,11 +107,11 @@ public static class Scenes {
     game.bush_sprite = new Sprite();
     game.skin = new GUISkin();
     game.max_laps = 1;
-    // The grid: two columns behind the start line, facing up; a car that holds full throttle and
+    // The grid: two columns right of the ring, facing up; a car that holds full throttle and
     // full left lock from the first place laps the ring anticlockwise.
     game.spawn_points = new Transform[8];
     for (int i = 0; i < 8; i++) {
-      game.spawn_points[i] = Make("Spawn Point " + (i + 1), ring + (i % 2 == 0 ? 3.5f : -2.5f), -12.5f - 5f * (i / 2)).transform;
+      game.spawn_points[i] = Make("Spawn Point " + (i + 1), ring + 3.5f + 6f * (i % 2), -12.5f - 5f * (i / 2)).transform;
     }
     // Check Point (8), the last, is the start line; the others follow it round the ring.
     for (int i = 1; i <= checkpoints; i++) {
