@@ -750,7 +750,7 @@ public class Game : MonoBehaviour {
       // z1 converts half the horizontal spread to a vertical orthographic size through the screen
       // aspect ratio. On 1920x1080 with cx = 40 it is 20*0.5625 + 20*0.5625 = 22.5, and the larger
       // of the width-based and height-based sizes is used so both axes fit.
-      float z1           = (cx * 0.5f) * Screen.height / Screen.width + 20 * Screen.height / Screen.width;
+      float z1           = (cx * 0.5f) * Screen.height / Screen.width + 20f * Screen.height / Screen.width;
       float z2           = (cy * 0.5f) + 20;
 
       main_cam.orthographicSize = Mathf.Max(z1, z2);
@@ -829,7 +829,7 @@ public class Game : MonoBehaviour {
       float cx           = right - left;
       float cy           = top - bottom;
 
-      float z1           = (cx * 0.5f) * Screen.height / Screen.width + 20 * Screen.height / Screen.width;
+      float z1           = (cx * 0.5f) * Screen.height / Screen.width + 20f * Screen.height / Screen.width;
       float z2           = (cy * 0.5f) + 20;
 
       new_ortho_size     = Mathf.Max(z1, z2);
