@@ -51,10 +51,7 @@ namespace UnityEngine {
       frame++;
       List<MonoBehaviour> fresh = Scripts().Where(s => !s.started).ToList();
       foreach (MonoBehaviour script in fresh) {
-        if (!script.awoken) {
-          script.awoken = true;
-          Call(script, "Awake", null);
-        }
+        Call(script, "Awake", null);
       }
       foreach (MonoBehaviour script in fresh) {
         script.started = true;

@@ -105,11 +105,6 @@ namespace UnityEngine {
     internal void Attach(Component part) {
       part.gameObject = this;
       components.Add(part);
-      MonoBehaviour script = part as MonoBehaviour;
-      if (script != null) {
-        script.awoken = false;
-        script.started = false;
-      }
     }
 
     public T AddComponent<T>() where T : Component, new() {
@@ -260,7 +255,6 @@ namespace UnityEngine {
   }
 
   public class MonoBehaviour : Behaviour {
-    internal bool awoken;
     internal bool started;
 
     /// <summary>Runs the routine to its first yield now; the frame loop resumes it.</summary>
