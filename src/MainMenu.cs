@@ -72,6 +72,7 @@ public class MainMenu : MonoBehaviour {
 
 		//assigns current volume
 		volume = PlayerPrefs.GetFloat("volume");
+		AudioListener.volume = volume;
 	}
 	
 	void Update () {

@@ -20,6 +20,18 @@ public class MainMenuTests {
   }
 
   [Fact]
+  public void TheSavedVolumeIsAppliedAtTheNextStart() {
+    Play.Boot();
+    Play.Line("0.02 Vertical Keyboard=-1");
+    Play.Line("0.5 Horizontal Keyboard=-1");
+    // The player starts again: the listener is back at full volume and the prefs are kept.
+    AudioListener.volume = 1f;
+    Application.LoadLevel("main_menu");
+    Play.Line("0.04");
+    Assert.Equal(0.5f, AudioListener.volume, 2);
+  }
+
+  [Fact]
   public void SelectionWrapsBothWaysAndQuitEndsTheGame() {
     Play.Boot();
     Play.Line("0.02 Vertical Keyboard=1");
