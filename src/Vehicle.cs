@@ -242,7 +242,7 @@ public class Vehicle : MonoBehaviour {
 				}else{
 					h = nxt_h;
 				}
-				if(h != 0f || curr_speed > .02f){
+				if(h != drunk_factor || curr_speed > .02f){
 					last_input = 0f;
 				}
 				if(headcrab){

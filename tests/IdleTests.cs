@@ -3,7 +3,14 @@ using Xunit;
 public class IdleTests {
   [Fact]
   public void ACarIdleForTwentySecondsRetiresWithTimeZero() {
-    Play.Race("Keyboard");
+    Play.Join("Keyboard");
+    // One drink: the wobble it adds to the steering is no input of the player's.
+    Play.Line("0.02 RightArrow");
+    Play.Line("0.02 RightArrow");
+    Play.Line("0.02 DownArrow");
+    Play.Track("Keyboard");
+    Play.Line("0.02 Enter Keyboard");
+    Play.Line("4");
     Vehicle car = Play.Cars()[0];
     Play.Line("14");
     Play.Line("0.02 Horizontal Keyboard=1");
