@@ -451,9 +451,9 @@ public class Game : MonoBehaviour {
           // reaches playing and the scoreboard follows. player_retired guards against counting a
           // car twice.
           for(int i = 0; i < playing; i++){
-            if(!player_retired[i]){
+            if(!player_retired[follow_scripts[i].player_num - 1]){
               follow_scripts[i].RetirePlyr();
-              RetirePlayer(i + 1, true);
+              RetirePlayer(follow_scripts[i].player_num, true);
             }
           }
         }else if(active_pause == 2){
@@ -946,9 +946,10 @@ public class Game : MonoBehaviour {
       stop_timer      = true;
     }
 
-    player_drinks[i - 1] = follow_scripts[i - 1].drinks;
-    player_collisions[i - 1] = follow_scripts[i - 1].collisions;
-    player_dmg[i - 1] = follow_scripts[i - 1].hp_percentage;
+    Vehicle script  = System.Array.Find(follow_scripts, v => v.player_num == i);
+    player_drinks[i - 1] = script.drinks;
+    player_collisions[i - 1] = script.collisions;
+    player_dmg[i - 1] = script.hp_percentage;
 
     player_retired[i - 1] = true;
   }
@@ -972,9 +973,10 @@ public class Game : MonoBehaviour {
     // is incremented before this line.
     order[playing - retiredx]  = i - 1;
 
-    player_drinks[i - 1] = follow_scripts[i - 1].drinks;
-    player_collisions[i - 1] = follow_scripts[i - 1].collisions;
-    player_dmg[i - 1] = follow_scripts[i - 1].hp_percentage;
+    Vehicle script  = System.Array.Find(follow_scripts, v => v.player_num == i);
+    player_drinks[i - 1] = script.drinks;
+    player_collisions[i - 1] = script.collisions;
+    player_dmg[i - 1] = script.hp_percentage;
     player_retired[i - 1] = true;
   }
 
