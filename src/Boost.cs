@@ -14,8 +14,8 @@ public class Boost : MonoBehaviour {
     }
 
     private void OnTriggerEnter2D(Collider2D coll) {
-        // Tests the collider's parent, so a collider with no parent throws here.
-        if (coll.transform.parent.CompareTag("Vehicle")) {
+        // Tests the collider's parent; a collider with no parent is not a vehicle's.
+        if (coll.transform.parent && coll.transform.parent.CompareTag("Vehicle")) {
             count = 1f;
             sound.Play();
         }
