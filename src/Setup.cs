@@ -585,7 +585,7 @@ public class Setup : MonoBehaviour
 					{					
 						// Writes all eight slots; empty slots save an empty input and "0" vehicle.
 						PlayerPrefs.SetString("Player "+(i+1)+" Input", player_input[i]);
-						PlayerPrefs.SetString("Player "+(i+1)+" Vehicle", prev_variant[i]);
+						PlayerPrefs.SetString("Player "+(i+1)+" Vehicle", player_input[i] == string.Empty ? "0" : prev_variant[i]);
 						PlayerPrefs.SetInt("Player "+(i+1)+" Drinks", drinks[i]);
 					}
 
