@@ -69,11 +69,12 @@ namespace UnityEngine {
           if (part is Collider2D && ((Collider2D)part).enabled) colliders.Add((Collider2D)part);
         }
       }
+      List<Rigidbody2D> bodies = colliders.ConvertAll(c => c.Body());
       HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
       for (int i = 0; i < colliders.Count; i++) {
         for (int j = i + 1; j < colliders.Count; j++) {
           Collider2D a = colliders[i], b = colliders[j];
-          Rigidbody2D body_a = a.Body(), body_b = b.Body();
+          Rigidbody2D body_a = bodies[i], body_b = bodies[j];
           if (body_a == body_b) continue;
           Vector2 gap = (Vector2)b.transform.position - (Vector2)a.transform.position;
           if (gap.magnitude >= a.Radius() + b.Radius()) continue;
