@@ -75,48 +75,48 @@ public class Setup : MonoBehaviour
 		AudioListener.volume = PlayerPrefs.GetFloat("volume");
 
 		ttl_style = new GUIStyle();
-		ttl_style.fontSize = Mathf.RoundToInt(((float)Screen.height) * 0.044f);
+		ttl_style.fontSize = Mathf.RoundToInt(Screen.height * 0.044f);
 		ttl_style.alignment = TextAnchor.MiddleCenter;
 		ttl_style.normal.textColor = Color.white;
 
 		ttl2_style = new GUIStyle();
-		ttl2_style.fontSize = Mathf.RoundToInt(((float)Screen.height) * 0.030f);
+		ttl2_style.fontSize = Mathf.RoundToInt(Screen.height * 0.030f);
 		ttl2_style.alignment = TextAnchor.UpperLeft;
 		ttl2_style.normal.textColor = new Color(0,0,0,0.7f);
 
 		ttl3_style = new GUIStyle();
-		ttl3_style.fontSize = Mathf.RoundToInt(((float)Screen.height) * 0.030f);
+		ttl3_style.fontSize = Mathf.RoundToInt(Screen.height * 0.030f);
 		ttl3_style.alignment = TextAnchor.UpperRight;
 		ttl3_style.normal.textColor = new Color(1,1,1);
 
 		cntt_style = new GUIStyle();
-		cntt_style.fontSize = Mathf.RoundToInt(((float)Screen.height) * 0.05f);
+		cntt_style.fontSize = Mathf.RoundToInt(Screen.height * 0.05f);
 		cntt_style.alignment = TextAnchor.MiddleCenter;
 		cntt_style.normal.textColor = new Color(1, 1, 1);
 
 		cntt2_style = new GUIStyle();
-		cntt2_style.fontSize = Mathf.RoundToInt(((float)Screen.height) * 0.026f);
+		cntt2_style.fontSize = Mathf.RoundToInt(Screen.height * 0.026f);
 		cntt2_style.alignment = TextAnchor.MiddleCenter;
 		cntt2_style.normal.textColor = new Color(1, 1, 1);
 		
 		cnt_style = new GUIStyle();
-		cnt_style.fontSize = Mathf.RoundToInt(((float)Screen.height) * 0.08f);
+		cnt_style.fontSize = Mathf.RoundToInt(Screen.height * 0.08f);
 		cnt_style.alignment = TextAnchor.MiddleLeft;
 		cnt_style.normal.textColor = new Color(1,1,1);
 		
 		btn_style = new GUIStyle();
-		btn_style.fontSize = Mathf.RoundToInt(((float)Screen.height) * 0.03f);
+		btn_style.fontSize = Mathf.RoundToInt(Screen.height * 0.03f);
 		btn_style.alignment = TextAnchor.MiddleLeft;
 		btn_style.normal.textColor = Color.white;
 
 		btn_style2 = new GUIStyle();
-		btn_style2.fontSize = Mathf.RoundToInt(((float)Screen.height) * 0.04f);
+		btn_style2.fontSize = Mathf.RoundToInt(Screen.height * 0.04f);
 		btn_style2.alignment = TextAnchor.MiddleLeft;
 		btn_style2.normal.textColor = Color.white;
 		
-		btn_height = ((float)Screen.height) * 0.09f;
-		offset_one = ((float)Screen.height) * 0.214f;
-		title_left = ((float)Screen.width)*0.5f - ((float)Screen.height)*0.30f;
+		btn_height = Screen.height * 0.09f;
+		offset_one = Screen.height * 0.214f;
+		title_left = Screen.width*0.5f - Screen.height*0.30f;
 
 		InitLockPosition();
 
@@ -623,9 +623,9 @@ public class Setup : MonoBehaviour
 				if(player_locked[i])
 					GUIReadyAlpha(0.25f);
 
-				GUI.Label( new Rect(title_left, (offset_one+btn_height*(i)), Screen.width, btn_height), "Player "+(i+1), btn_style );
-				GUI.Label( new Rect(title_left + Screen.height * 0.23f, (offset_one+btn_height*(i)),  Screen.width, btn_height), (vehicle_type[i]+1).ToString(), btn_style2 );
-				GUI.Label( new Rect(title_left + Screen.height * 0.58f, (offset_one+btn_height*(i)),  Screen.width, btn_height), drinks[i].ToString(), btn_style2 );
+				GUI.Label( new Rect(title_left, (offset_one+btn_height*i), Screen.width, btn_height), "Player "+(i+1), btn_style );
+				GUI.Label( new Rect(title_left + Screen.height * 0.23f, (offset_one+btn_height*i),  Screen.width, btn_height), (vehicle_type[i]+1).ToString(), btn_style2 );
+				GUI.Label( new Rect(title_left + Screen.height * 0.58f, (offset_one+btn_height*i),  Screen.width, btn_height), drinks[i].ToString(), btn_style2 );
 
 				GUIReadyAlpha(1);
 			}
@@ -736,24 +736,24 @@ public class Setup : MonoBehaviour
 	void InitLockPosition()
 	{
 		foreach(Transform trans in lock_pos)
-			trans.transform.position = new Vector3((-1.2f), trans.transform.position.y, trans.transform.position.z);
+			trans.transform.position = new Vector3(-1.2f, trans.transform.position.y, trans.transform.position.z);
 	}
 
 	void UpdateFocusArrows(int focus, int i)
 	{
 		if(focus == 0)
 		{			
-			lock_pos[i].position = new Vector3((-1.2f), lock_pos[i].position.y, lock_pos[i].position.z);
+			lock_pos[i].position = new Vector3(-1.2f, lock_pos[i].position.y, lock_pos[i].position.z);
 		}
 		else if(focus == 1)
 		{
 			// The colour column uses local position, so it sits at the parent origin instead of a
 			// world x.
-			lock_pos[i].localPosition = new Vector3((0), 0, lock_pos[i].localPosition.z);
+			lock_pos[i].localPosition = new Vector3(0, 0, lock_pos[i].localPosition.z);
 		}
 		else if(focus == 2)
 		{
-			lock_pos[i].position = new Vector3((5.82f), lock_pos[i].position.y, lock_pos[i].position.z);
+			lock_pos[i].position = new Vector3(5.82f, lock_pos[i].position.y, lock_pos[i].position.z);
 		}
 	}
 }
