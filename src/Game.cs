@@ -135,7 +135,7 @@ public class Game : MonoBehaviour {
 
         // follow_got holds only the active players in slot order, so index k is not necessarily
         // player k+1 if a slot was skipped.
-        follow_got           = AddTransformArr(follow_got, vehc.transform as Transform);
+        follow_got           = AddTransformArr(follow_got, vehc.transform);
       }
     }
 
@@ -696,23 +696,20 @@ public class Game : MonoBehaviour {
     bool  plrY         = false;
     bool  plrY2        = false;
 
-    // a matches i in every pass, so retire_ease and retire_lerp are indexed per player.
-    int   a            = 0;
-
     for(int i = 0; i < playing; i++){
       Vector3 got      = follow_got[i].position;
 
       if(follow_scripts[i].finished){
         // A zero vector marks a slot that has not yet been filled. It captures the car's position
         // on its first finished frame.
-        if(retire_ease[a] == new Vector3(0f, 0f, 0f)){
-          retire_ease[a]  = got;
+        if(retire_ease[i] == new Vector3(0f, 0f, 0f)){
+          retire_ease[i]  = got;
         }
-        if(retire_lerp[a] < 1){
-          retire_lerp[a]  = Mathf.Min(1f, (retire_lerp[a] + Time.deltaTime * 0.2f));
-          got             = Vector3.Lerp(retire_ease[a], new Vector3(center_x, center_y, retire_ease[a].z), retire_lerp[a]);
+        if(retire_lerp[i] < 1){
+          retire_lerp[i]  = Mathf.Min(1f, (retire_lerp[i] + Time.deltaTime * 0.2f));
+          got             = Vector3.Lerp(retire_ease[i], new Vector3(center_x, center_y, retire_ease[i].z), retire_lerp[i]);
         }else{
-          got             = new Vector3(center_x, center_y, retire_ease[a].z);
+          got             = new Vector3(center_x, center_y, retire_ease[i].z);
         }
       }
 
@@ -736,8 +733,6 @@ public class Game : MonoBehaviour {
         plrY2             = true;
         top               = got.y;
       }
-
-      a++;
     }
 
     center_x             = (right + left) * 0.5f;
@@ -780,20 +775,18 @@ public class Game : MonoBehaviour {
     bool  plrY         = false;
     bool  plrY2        = false;
 
-    int   a            = 0;
-
     for(int i = 0; i < playing; i++){
       Vector3 got      = follow_got[i].position;
 
       if(follow_scripts[i].finished){
-        if(retire_ease[a] == new Vector3(0f, 0f, 0f)){
-          retire_ease[a]  = got;
+        if(retire_ease[i] == new Vector3(0f, 0f, 0f)){
+          retire_ease[i]  = got;
         }
-        if(retire_lerp[a] < 1){
-          retire_lerp[a]  = Mathf.Min(1f, (retire_lerp[a] + Time.deltaTime * 0.2f));
-          got             = Vector3.Lerp(retire_ease[a], new Vector3(center_x, center_y, retire_ease[a].z), retire_lerp[a]);
+        if(retire_lerp[i] < 1){
+          retire_lerp[i]  = Mathf.Min(1f, (retire_lerp[i] + Time.deltaTime * 0.2f));
+          got             = Vector3.Lerp(retire_ease[i], new Vector3(center_x, center_y, retire_ease[i].z), retire_lerp[i]);
         }else{
-          got             = new Vector3(center_x, center_y, retire_ease[a].z);
+          got             = new Vector3(center_x, center_y, retire_ease[i].z);
         }
       }
 
@@ -816,8 +809,6 @@ public class Game : MonoBehaviour {
         plrY2             = true;
         top               = got.y;
       }
-
-      a++;
     }
 
     center_x             = (right + left) * 0.5f;
