@@ -373,7 +373,7 @@ public class Vehicle : MonoBehaviour {
 	void Drift() {
 		// The car drifts when sliding more than 36 degrees off its facing, or when the handbrake
 		// is held while force is nonzero.
-		bool nxt_drifting = (anti_force > .2f || ((Input.GetButton("Handbrake "+player_input)) && ( force != 0))) ? true : false;
+		bool nxt_drifting = anti_force > .2f || (Input.GetButton("Handbrake "+player_input) && force != 0);
 		if(nxt_drifting != drifting) {
 			if(nxt_drifting) {
 				if(curr_speed > 2f){
@@ -528,7 +528,7 @@ public class Vehicle : MonoBehaviour {
 		// hp is converted to a whole percentage, with 2 hp giving 100.
 		hp_percentage = Mathf.RoundToInt(hp * 50f);
 		GetComponentInChildren<Collider2D>().enabled = false;
-		iTween.ColorTo(left_front_wheel.gameObject, iTween.Hash("time", 0d, "a", 0));
+		iTween.ColorTo(left_front_wheel.gameObject, iTween.Hash("time", 0, "a", 0));
 		iTween.ColorTo(right_front_wheel.gameObject, iTween.Hash("time", 0, "a", 0));
 		iTween.ColorTo(sprite_renderer.gameObject, iTween.Hash("time", 0.034f, "a", .2f));
 	}
