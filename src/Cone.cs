@@ -21,8 +21,8 @@ public class Cone : MonoBehaviour {
             rigidbody_2D.drag = 10f;
             rigidbody_2D.angularDrag = 20f;
             broken_sprite.color = new Color(1f, 1f, 1f, 1f);
-            // 57.29578 converts radians to degrees; minus 90 turns the sprite along the velocity.
-            broken_sprite.transform.eulerAngles = new Vector3(0f, 0f, Mathf.Atan2(vel.y, vel.x) * 57.29578f - 90f);
+            // Minus 90 turns the sprite along the velocity.
+            broken_sprite.transform.eulerAngles = new Vector3(0f, 0f, Mathf.Atan2(vel.y, vel.x) * Mathf.Rad2Deg - 90f);
         }
     }
 }
