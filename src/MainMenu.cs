@@ -193,15 +193,15 @@ public class MainMenu : MonoBehaviour {
 	void SpawnVehHeadcrab() {
 		// Random.Range with ints excludes the maximum, so this picks 1 to 20, and the vehicle
 		// group below picks 1 to 3.
-		float random_heli = Random.Range(1,21);
+		float random_color = Random.Range(1,21);
 		// Indices below 10 get a padding "0", so group 2 with index 5 loads "Vehicle 205" and
 		// index 12 loads "Vehicle 212".
-		if(random_heli<10) {
-			go = Instantiate(Resources.Load("Vehicles/Vehicle "+ Random.Range(1,4) + "0" + random_heli),
+		if(random_color<10) {
+			go = Instantiate(Resources.Load("Vehicles/Vehicle "+ Random.Range(1,4) + "0" + random_color),
 			                 new Vector3(Random.Range(-15.1f,15.1f),-40.0f,-2.0f),Quaternion.identity) as GameObject;
 		}
 		else {
-			go = Instantiate(Resources.Load("Vehicles/Vehicle "+ Random.Range(1,4) + "" + random_heli),
+			go = Instantiate(Resources.Load("Vehicles/Vehicle "+ Random.Range(1,4) + "" + random_color),
 			                 new Vector3(Random.Range(-15.1f,15.1f),-40.0f,-2.0f),Quaternion.identity) as GameObject;
 		}
 		// Assumes every loaded prefab carries a Vehicle component.
